@@ -1,0 +1,9 @@
+namespace Docu_Generator.Common.Enums
+{
+    public enum CellAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace Docu_Generator.Common.Enums
+{
+    public enum SaveDialogType
+    {
+        Html,
+        Word,
+        WordX,
+        Dscn
+    }
+}

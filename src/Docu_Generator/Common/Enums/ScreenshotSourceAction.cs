@@ -1,0 +1,11 @@
+namespace Docu_Generator.Common.Enums
+{
+    public enum ScreenshotSourceAction
+    {
+        FreeSnapshot,
+        PrintScreen,
+        SnipRegion,
+        Close,
+        Button
+    }
+}

@@ -1,0 +1,8 @@
+namespace Docu_Generator.Common.Model
+{
+    public enum ClickType
+    {
+        Click,
+        DoubleClcik
+    }
+}
