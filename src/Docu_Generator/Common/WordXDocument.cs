@@ -37,7 +37,7 @@ using PALogger = PACE.Common.Logging.Logger;
 #region Constructor
 		public WordXDocument(string templatePath) {
 			if (string.IsNullOrEmpty(templatePath)) {
-				this.wordDocument = WordprocessingDocument.Create(templatePath, WordprocessingDocumentType.Document);
+				this.wordDocument = WordprocessingDocument.Create(new MemoryStream(), WordprocessingDocumentType.Document);
 				this.wordDocument.AddMainDocumentPart();
 				this.wordDocument.MainDocumentPart.Document = new Document {
 					Body = new Body()
@@ -251,7 +251,7 @@ using PALogger = PACE.Common.Logging.Logger;
 		}
 
 		public void Save(string path) {
-			this.wordDocument.SaveAs(path);
+			this.wordDocument.SaveAs(path).Dispose();
 		}
 
 		public void SetInsertPoint(string serachText) {
