@@ -69,19 +69,7 @@ namespace Docu_Generator.Common.Tests
         [InlineData("<td>Fixed</td><td>[SCR]</td><td></td>", 1, 2)]
         public void TemplateWithFewerCellsGetsTheColumnsTogether(string markedRow, int pictureCell, int descriptionCell)
         {
-            string folder = TestData.NewFolder();
-            string template = Path.Combine(folder, "template.html");
-            File.WriteAllText(template, "<html><body><table><tr>" + markedRow + "</tr></table></body></html>");
-
-            using (var document = new HtmlDocument(template, "report"))
-            {
-                var position = new TableInsertPosition();
-                Assert.True(document.GetTable(ref position));
-                document.InsertIntoTable(position, TestData.Columns(), TestData.Rows(2));
-                document.Save(Path.Combine(folder, "report.html"));
-            }
-
-            var tableRows = Load(Path.Combine(folder, "report.html")).DocumentNode.SelectNodes("//table/tr");
+            var tableRows = FillTemplate("<table><tr>" + markedRow + "</tr></table>").SelectNodes("//table/tr");
             Assert.Equal(2, tableRows.Count);
             for (int step = 1; step <= 2; step++)
             {
@@ -95,6 +83,20 @@ namespace Docu_Generator.Common.Tests
                     Assert.Equal("Fixed", cells[0].InnerText);
                 }
             }
+        }
+
+        [Theory]
+        [InlineData("<table><thead><tr><th>Header</th></tr></thead><tbody><tr></tr><tr><td>[SCR]</td><td></td><td></td></tr></tbody></table>", "Header")]
+        [InlineData("<div><table><tr><td>Other</td></tr></table></div><div><table><tr><td>[SCR]</td><td></td><td></td></tr></table></div>", "Other")]
+        [InlineData("<table><tr><td>[SCR]</td><td></td><td></td></tr><tr><td>End</td></tr></table>", "End")]
+        [InlineData("<table><tr><th>Fixed</th><td>[SCR]</td><td></td><td></td></tr></table>", "Fixed")]
+        public void StepsFillTheMarkedRowAndTheRowsJustAfterItWhereverItsTableStands(string body, string keptText)
+        {
+            var saved = FillTemplate(body);
+            var stepRows = saved.SelectNodes("//tr[td[3][contains(., 'description')]]");
+            Assert.Equal(2, stepRows.Count);
+            Assert.Same(stepRows[1], stepRows[0].NextSibling);
+            Assert.Contains(keptText, saved.InnerText);
         }
 
         [Fact]
@@ -120,6 +122,23 @@ namespace Docu_Generator.Common.Tests
             var values = tableRows[2].SelectNodes("td")[2].SelectSingleNode("table");
             Assert.Equal("Entered values", values.SelectSingleNode("tr/th").InnerText);
             Assert.Equal(new[] { "alpha", "beta" }, values.SelectNodes("tr/td").Select(td => td.InnerText));
+        }
+
+        private static HtmlNode FillTemplate(string body)
+        {
+            string folder = TestData.NewFolder();
+            string template = Path.Combine(folder, "template.html");
+            File.WriteAllText(template, "<html><body>" + body + "</body></html>");
+
+            using (var document = new HtmlDocument(template, "report"))
+            {
+                var position = new TableInsertPosition();
+                Assert.True(document.GetTable(ref position));
+                document.InsertIntoTable(position, TestData.Columns(), TestData.Rows(2));
+                document.Save(Path.Combine(folder, "report.html"));
+            }
+
+            return Load(Path.Combine(folder, "report.html")).DocumentNode;
         }
 
         private static HtmlAgilityPack.HtmlDocument Load(string path)

@@ -16,6 +16,9 @@ namespace Docu_Generator.Common.Tests
             string source = TestData.NewFolder();
             File.WriteAllText(Path.Combine(source, "a.txt"), "first");
             File.WriteAllBytes(Path.Combine(source, "b.bin"), new byte[] { 0, 1, 2, 255 });
+            Directory.CreateDirectory(Path.Combine(source, "sub"));
+            File.WriteAllText(Path.Combine(source, "sub", "a.txt"), "second");
+            Directory.CreateDirectory(Path.Combine(source, "empty"));
             string zip = Path.Combine(TestData.NewFolder(), "files.zip");
             string target = Path.Combine(TestData.NewFolder(), "out");
 
@@ -23,12 +26,14 @@ namespace Docu_Generator.Common.Tests
             using (var zipped = new ZipFile(zip))
             {
                 Assert.All(zipped.Cast<ZipEntry>(), entry => Assert.True(entry.IsCrypted));
+                Assert.Equal(new[] { "a.txt", "b.bin", "empty/", "sub/a.txt" }, zipped.Cast<ZipEntry>().Select(entry => entry.Name).OrderBy(name => name));
             }
 
             ZipHelper.UnZipFiles(zip, target, "secret", true);
 
             Assert.Equal("first", File.ReadAllText(Path.Combine(target, "a.txt")));
             Assert.Equal(new byte[] { 0, 1, 2, 255 }, File.ReadAllBytes(Path.Combine(target, "b.bin")));
+            Assert.Equal("second", File.ReadAllText(Path.Combine(target, "sub", "a.txt")));
             Assert.False(File.Exists(zip));
         }
 

@@ -38,6 +38,7 @@ namespace Docu_Generator.Common
             this.resultDocName = resultName;
             this.imagesPath = this.resultDocName + "_screenshots";
             this.document = new HtmlAgilityPack.HtmlDocument();
+            this.document.OptionEmptyCollection = true;
 
             HtmlNode node;
 
@@ -89,7 +90,7 @@ namespace Docu_Generator.Common
             {
                 rowCounter = 1;
 
-                foreach (HtmlNode row in table.SelectNodes("tr"))
+                foreach (HtmlNode row in table.SelectNodes("tr|*/tr"))
                 {
                     cellCounter = 1;
 
@@ -247,19 +248,19 @@ namespace Docu_Generator.Common
 
         private HtmlNode GetTable(int index)
         {
-            string xPath = "//table[" + index + "]";
+            string xPath = "(//table)[" + index + "]";
             return this.document.DocumentNode.SelectSingleNode(xPath);
         }
 
         private HtmlNode GetTableRow(HtmlNode table, int index)
         {
-            string xPath = "tr[" + index + "]";
+            string xPath = "(tr|*/tr)[" + index + "]";
             return table.SelectSingleNode(xPath);
         }
 
         private HtmlNode GetRowCell(HtmlNode row, int index)
         {
-            string xPath = "th[" + index + "]" + "|" + "td[" + index + "]";
+            string xPath = "(th|td)[" + index + "]";
             return row.SelectSingleNode(xPath);
         }
 
@@ -371,7 +372,7 @@ namespace Docu_Generator.Common
             for (int i = 0; i < cells.Count() - 1; i++)
             {
                 HtmlNode row = tableRow.Clone();
-                table.AppendChild(row);
+                tableRow.ParentNode.InsertAfter(row, tableRow);
             }
 
             return tableRow.SelectNodes("th|td").Count - (position.CellIndex - 1);

@@ -59,9 +59,10 @@ namespace Docu_Generator.Common
 		{
 			get
 			{
+				Application application = null;
 				try
 				{
-					Application application = new ApplicationClass();
+					application = new ApplicationClass();
 					Version version = new Version(application.Version);
 					return version >= Version2007;
 				}
@@ -69,6 +70,15 @@ namespace Docu_Generator.Common
 				{
 					// cannot get office version log it, but do not rethrow because its not injured
 					Logger.Log(LogLevel.Error, ex, "Getting office version failed!");
+				}
+				finally
+				{
+					if (application != null)
+					{
+						object saveChanges = false;
+						object missing = Type.Missing;
+						application.Quit(ref saveChanges, ref missing, ref missing);
+					}
 				}
 
 				return false;

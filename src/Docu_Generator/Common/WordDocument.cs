@@ -224,13 +224,14 @@ namespace Docu_Generator.Common
 
 			try
 			{
-				document.Tables.Add(paragraph.Range, 1, 1, ref missing, ref missing);
+				document.Tables.Add(paragraph.Range, 1, 1, ref missing, ref missing).Delete();
 			}
 			catch (System.Exception)
 			{
 				return true;
 			}
 
+			paragraph.Range.Delete(ref missing, ref missing);
 			return false;
 		}
 

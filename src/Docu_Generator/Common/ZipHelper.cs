@@ -24,7 +24,7 @@ namespace Docu_Generator.Common {
 				fileOutputStream.SetLevel(9);
 
 				foreach (string file in filesList) {
-					ZipEntry entry = new ZipEntry(Path.GetFileName(file));
+					ZipEntry entry = new ZipEntry(ZipEntry.CleanName(file.Substring(inputFolderPath.Length)));
 					fileOutputStream.PutNextEntry(entry);
 
 					if (!file.EndsWith("/")) {
