@@ -10,7 +10,7 @@ namespace CDO
         cdoSuppressBGSounds = 2,
         cdoSuppressFrames = 4,
         cdoSuppressObjects = 8,
-        cdoSuppressStyleSheets = 16, // 0x00000010
-        cdoSuppressAll = 31, // 0x0000001F
+        cdoSuppressStyleSheets = 16,
+        cdoSuppressAll = 31,
     }
 }

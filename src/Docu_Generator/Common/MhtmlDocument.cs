@@ -22,18 +22,18 @@ namespace Docu_Generator.Common
             message.MimeFormatted = true;
             message.CreateMHTMLBody("file://" + htmlPath, CDO.CdoMHTMLFlags.cdoSuppressNone, string.Empty, string.Empty);
 
-            ADODB._Stream stream = (ADODB._Stream)message.GetStream();
+            ADODB._Stream stream = message.GetStream();
 
             stream.SaveToFile(path, ADODB.SaveOptionsEnum.adSaveCreateOverWrite);
             stream.Close();
 
             var directory = Path.GetDirectoryName(path);
-            var fileName = directory + "\\" + this.GetImagesPath();
+            var imgPath = directory + "\\" + this.GetImagesPath();
 
-            if (Directory.Exists(fileName))
+            if (Directory.Exists(imgPath))
             {
-                Logger.Log(LogLevel.Debug, "<MhtmlDocument> Deleting folder " + fileName);
-                Directory.Delete(fileName, true);
+                Logger.Log(LogLevel.Debug, "<MhtmlDocument> Deleting folder " + imgPath);
+                Directory.Delete(imgPath, true);
             }
 
             if (File.Exists(htmlPath))
