@@ -266,18 +266,18 @@ namespace Docu_Generator.Common
 
         private HtmlNode CreateTableRow(HtmlNode table, IEnumerable<Column> columns)
         {
-            var createNode = columns.Aggregate("<tr>", (current, column) => current + "<td></td>") + "</tr>";
-            HtmlNode row = HtmlNode.CreateNode(createNode);
+            var rowHtml = columns.Aggregate("<tr>", (current, column) => current + "<td></td>") + "</tr>";
+            HtmlNode row = HtmlNode.CreateNode(rowHtml);
 
             table.AppendChild(row);
             return row;
         }
 
-        private void FillTable(HtmlNode table, List<Column> columns, List<Cell[]> cells, int rowOffset = 2, int cellOddset = 1, int columnCount = 3)
+        private void FillTable(HtmlNode table, List<Column> columns, List<Cell[]> cells, int rowOffset = 2, int cellOffset = 1, int columnCount = 3)
         {
             for (int index = 0; index < cells.Count; index++)
             {
-                var cell = cells[index];
+                var cellRow = cells[index];
 
                 for (int colIndex = 0; colIndex < columns.Count; colIndex++)
                 {
@@ -309,52 +309,52 @@ namespace Docu_Generator.Common
                     }
 
                     var tableRow = this.GetTableRow(table, index + rowOffset) ?? this.CreateTableRow(table, columns);
-                    var tRow = this.GetRowCell(tableRow, colOffset + cellOddset);
+                    var tableCell = this.GetRowCell(tableRow, colOffset + cellOffset);
 
-                    if (cell[colIndex].IsImage)
+                    if (cellRow[colIndex].IsImage)
                     {
-                        this.images.Add(cell[colIndex].Value);
+                        this.images.Add(cellRow[colIndex].Value);
 
-                        string txt = tRow.InnerText.Trim(new[] { '\r', '\a' }); //trim <cr>
-                        string fileName = Path.GetFileName(cell[colIndex].Value);
-                        string callText = "<img src=\"" + this.imagesPath + "\\" + fileName + "\" />";
+                        string txt = tableCell.InnerText.Trim(new[] { '\r', '\a' }); //trim <cr>
+                        string fileName = Path.GetFileName(cellRow[colIndex].Value);
+                        string imageTag = "<img src=\"" + this.imagesPath + "\\" + fileName + "\" />";
 
-                        tRow.InnerHtml = txt + callText;
+                        tableCell.InnerHtml = txt + imageTag;
                     }
                     else
                     {
-                        string insertMarkup = cell[colIndex].Value;
+                        string insertMarkup = cellRow[colIndex].Value;
 
-                        if (cell[colIndex].TextValues != null && colIndex == columns.Count - 1)
+                        if (cellRow[colIndex].TextValues != null && colIndex == columns.Count - 1)
                         {
-                            insertMarkup = string.Format("{0}\v", cell[colIndex].Value);
+                            insertMarkup = string.Format("{0}\v", cellRow[colIndex].Value);
                         }
 
                         if (colIndex == 0)
                         {
-                            tRow.InnerHtml = insertMarkup;
+                            tableCell.InnerHtml = insertMarkup;
                         }
                         else if (insertMarkup.StartsWith("{\\rtf"))
                         {
-                            tRow.InnerHtml = MarkupConverter.RtfToHtmlConverter.ConvertRtfToHtml(insertMarkup);
+                            tableCell.InnerHtml = MarkupConverter.RtfToHtmlConverter.ConvertRtfToHtml(insertMarkup);
                         }
                         else
                         {
-                            tRow.InnerHtml += " " + insertMarkup;
+                            tableCell.InnerHtml += " " + insertMarkup;
                         }
 
-                        if (cell[colIndex].TextValues != null && colIndex == columns.Count - 1)
+                        if (cellRow[colIndex].TextValues != null && colIndex == columns.Count - 1)
                         {
-                            int groupCounter = cell[colIndex].TextValues.Count();
+                            int groupCounter = cellRow[colIndex].TextValues.Count();
                             if (groupCounter > 0)
                             {
                                 string txtTable = "<table border=1><tr><th>" + TranslationManager.Instance["WordDocument.TextValuesHeader"] + "</th></tr>";
                                 for (int i = 2; i <= groupCounter + 1; i++)
                                 {
-                                    txtTable += "<tr><td>" + cell[colIndex].TextValues[i - 2] + "</td></tr>";
+                                    txtTable += "<tr><td>" + cellRow[colIndex].TextValues[i - 2] + "</td></tr>";
                                 }
 
-                                tRow.AppendChild(HtmlAgilityPack.HtmlNode.CreateNode(txtTable));
+                                tableCell.AppendChild(HtmlAgilityPack.HtmlNode.CreateNode(txtTable));
                             }
                         }
                     }
