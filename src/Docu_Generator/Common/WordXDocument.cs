@@ -25,7 +25,7 @@ using PALogger = PACE.Common.Logging.Logger;
 	public class WordXDocument : IDocument {
 #region Constants
 		private const int EMUS_PER_INCH = 914400;
-		private const int DEFAULT_TABLE_INDENT_EMUS = 175;
+		private const int DEFAULT_TABLE_INDENT_DXA = 175;
 		private const long DEFAULT_MAX_WIDTH_EMUS = 3500000L;
 #endregion
 #region Class Variables
@@ -51,8 +51,8 @@ using PALogger = PACE.Common.Logging.Logger;
 
 #region Public Methods
 
-		public bool ContainsText(string serachText) {
-			return this.wordDocument.MainDocumentPart.Document.Body.InnerText.IndexOf(serachText, StringComparison.CurrentCultureIgnoreCase) >= 0;
+		public bool ContainsText(string searchText) {
+			return this.wordDocument.MainDocumentPart.Document.Body.InnerText.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) >= 0;
 		}
 
 		public void Dispose() {
@@ -149,24 +149,24 @@ using PALogger = PACE.Common.Logging.Logger;
 					var para = tagCell.Elements<Paragraph>().First();
 
 					para.RemoveAllChildren<Run>();
-					var marginLeftEmus = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Left);
-					if (marginLeftEmus == 0) {
-						marginLeftEmus = DEFAULT_TABLE_INDENT_EMUS;
+					var marginLeftDxa = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Left);
+					if (marginLeftDxa == 0) {
+						marginLeftDxa = DEFAULT_TABLE_INDENT_DXA;
 					}
 
-					var marginRightEmus = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Right);
-					if (marginRightEmus == 0) {
-						marginRightEmus = DEFAULT_TABLE_INDENT_EMUS;
+					var marginRightDxa = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Right);
+					if (marginRightDxa == 0) {
+						marginRightDxa = DEFAULT_TABLE_INDENT_DXA;
 					}
 
-					long? availWidthEmus = null;
+					long? availWidthDxa = null;
 					if (tagCell.TableCellProperties != null && tagCell.TableCellProperties.TableCellWidth.Type != null
 						&& tagCell.TableCellProperties.TableCellWidth.Type.Value == TableWidthUnitValues.Dxa) {
-						availWidthEmus = Convert.ToInt64(tagCell.TableCellProperties.TableCellWidth.Width) - marginLeftEmus - marginRightEmus;
+						availWidthDxa = Convert.ToInt64(tagCell.TableCellProperties.TableCellWidth.Width) - marginLeftDxa - marginRightDxa;
 					}
 
 					foreach (var cellModel in model.Take(modelContentCount)) {
-						para.Append(BuildRun(cellModel, availWidthEmus));
+						para.Append(BuildRun(cellModel, availWidthDxa));
 					}
 
 					foreach (var cellModel in model.Skip(modelContentCount)) {
@@ -174,22 +174,22 @@ using PALogger = PACE.Common.Logging.Logger;
 						para = tagCell.Elements<Paragraph>().First();
 
 						para.RemoveAllChildren<Run>();
-						marginLeftEmus = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Left);
-						if (marginLeftEmus == 0) {
-							marginLeftEmus = DEFAULT_TABLE_INDENT_EMUS;
+						marginLeftDxa = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Left);
+						if (marginLeftDxa == 0) {
+							marginLeftDxa = DEFAULT_TABLE_INDENT_DXA;
 						}
 
-						marginRightEmus = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Right);
-						if (marginRightEmus == 0) {
-							marginRightEmus = DEFAULT_TABLE_INDENT_EMUS;
+						marginRightDxa = Convert.ToInt64(para.ParagraphProperties?.Indentation?.Right);
+						if (marginRightDxa == 0) {
+							marginRightDxa = DEFAULT_TABLE_INDENT_DXA;
 						}
 
 						if (tagCell.TableCellProperties != null && tagCell.TableCellProperties.TableCellWidth.Type != null
 							&& tagCell.TableCellProperties.TableCellWidth.Type.Value == TableWidthUnitValues.Dxa) {
-							availWidthEmus = Convert.ToInt64(tagCell.TableCellProperties.TableCellWidth.Width) - marginLeftEmus - marginRightEmus;
+							availWidthDxa = Convert.ToInt64(tagCell.TableCellProperties.TableCellWidth.Width) - marginLeftDxa - marginRightDxa;
 						}
 
-						para.Append(BuildRun(cellModel, availWidthEmus));
+						para.Append(BuildRun(cellModel, availWidthDxa));
 					}
 
 					rowTemplate.InsertBeforeSelf(newRow);
@@ -254,14 +254,14 @@ using PALogger = PACE.Common.Logging.Logger;
 			this.wordDocument.SaveAs(path).Dispose();
 		}
 
-		public void SetInsertPoint(string serachText) {
-			this.paragraphToReplace = this.wordDocument.MainDocumentPart.Document.Body.Elements<Paragraph>().First((Paragraph p) => p.InnerText.IndexOf(serachText, StringComparison.CurrentCultureIgnoreCase) >= 0);
+		public void SetInsertPoint(string searchText) {
+			this.paragraphToReplace = this.wordDocument.MainDocumentPart.Document.Body.Elements<Paragraph>().First((Paragraph p) => p.InnerText.IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) >= 0);
 		}
 
 #endregion
 
 #region Private Methods
-		private Run BuildRun(Cell cellModel, long? avaliableWidth = null) {
+		private Run BuildRun(Cell cellModel, long? availableWidth = null) {
 			if (cellModel.IsImage) {
 				this.screenshotCount++;
 				var imgPart = this.wordDocument.MainDocumentPart.AddImagePart(ImagePartType.Jpeg);
@@ -279,9 +279,9 @@ using PALogger = PACE.Common.Logging.Logger;
 				var width = (long)(img.PixelWidth / img.DpiX * EMUS_PER_INCH);
 				var height = (long)(img.PixelHeight / img.DpiY * EMUS_PER_INCH);
 
-				var maxWidth = avaliableWidth == null
+				var maxWidth = availableWidth == null
 					? DEFAULT_MAX_WIDTH_EMUS
-					: (long)avaliableWidth * EMUS_PER_INCH / 72 / 20;
+					: (long)availableWidth * EMUS_PER_INCH / 72 / 20;
 			   
 				if (width > maxWidth) {
 					var ratio = (decimal) height * 1.0M / width;
@@ -289,7 +289,7 @@ using PALogger = PACE.Common.Logging.Logger;
 					height = (long) ((decimal) width * ratio);
 				}
 
-				Run picRun = new Run(new Drawing(
+				return new Run(new Drawing(
 					new DW.Inline(
 						new DW.Extent() {
 							Cx = width,
@@ -302,7 +302,7 @@ using PALogger = PACE.Common.Logging.Logger;
 							BottomEdge = 0L
 						},
 						new DW.DocProperties() {
-							Id = (UInt32Value)1U,
+							Id = 1U,
 							Name = cellModel.Value
 						},
 						new DW.NonVisualGraphicFrameDrawingProperties(
@@ -314,7 +314,7 @@ using PALogger = PACE.Common.Logging.Logger;
 								new DocumentFormat.OpenXml.Drawing.Pictures.Picture(
 								new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualPictureProperties(
 									new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualDrawingProperties() {
-										Id = (UInt32Value)0U,
+										Id = 0U,
 										Name = cellModel.Value + ".jpg"
 									},
 									new DocumentFormat.OpenXml.Drawing.Pictures.NonVisualPictureDrawingProperties()
@@ -355,12 +355,11 @@ using PALogger = PACE.Common.Logging.Logger;
 					)
 				)
 					{
-						DistanceFromTop = (UInt32Value)0U,
-						DistanceFromBottom = (UInt32Value)0U,
-						DistanceFromLeft = (UInt32Value)0U,
-						DistanceFromRight = (UInt32Value)0U,
+						DistanceFromTop = 0U,
+						DistanceFromBottom = 0U,
+						DistanceFromLeft = 0U,
+						DistanceFromRight = 0U,
 					}));
-				return picRun;
 			} else {
 				return new Run(new Text(cellModel.Value));
 			}
