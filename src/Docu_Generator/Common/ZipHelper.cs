@@ -54,18 +54,17 @@ namespace Docu_Generator.Common {
 
 			ZipEntry zipEntry;
 			while ((zipEntry = inputStream.GetNextEntry()) != null) {
-				var directoryName = outputFolder;
 				var fileName = Path.GetFileName(zipEntry.Name);
 				// create directory 
-				if (directoryName != string.Empty) {
-					Directory.CreateDirectory(directoryName);
+				if (outputFolder != string.Empty) {
+					Directory.CreateDirectory(outputFolder);
 				}
 
 				if (!fileName.Equals(string.Empty) && zipEntry.Name.IndexOf(".ini", StringComparison.OrdinalIgnoreCase) < 0) {
-					var unZipPathAndFile = directoryName + "\\" + zipEntry.Name;
+					var unZipPathAndFile = outputFolder + "\\" + zipEntry.Name;
 					unZipPathAndFile = unZipPathAndFile.Replace(@"\ ", @"\");
 
-					var baseFolderPath = Path.GetFullPath(directoryName + "\\");
+					var baseFolderPath = Path.GetFullPath(outputFolder + "\\");
 					var fullUnZipPath = Path.GetFullPath(unZipPathAndFile);
 					if (!fullUnZipPath.StartsWith(baseFolderPath, StringComparison.OrdinalIgnoreCase)) {
 						Logger.Log(LogLevel.Info, "<ZipHelper> Skipping entry outside output folder " + zipEntry.Name);
