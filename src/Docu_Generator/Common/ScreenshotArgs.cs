@@ -6,9 +6,9 @@ namespace Docu_Generator.Common
 
     public class ScreenshotArgs : EventArgs
     {
-        public ScreenshotArgs(ScreenshotItem addedItem)
+        public ScreenshotArgs(ScreenshotItem item)
         {
-            this.Item = addedItem;
+            this.Item = item;
         }
 
         public ScreenshotItem Item { get; set; }
