@@ -87,12 +87,12 @@ namespace Docu_Generator.Common
 		{
 			Logger.Log(LogLevel.Log, "<WordDocument> Disposing WordDocument generator");
 
-			object innerMissing = false;
+			object saveChanges = false;
 
-			document.Close(ref innerMissing, ref missing, ref missing);
+			document.Close(ref saveChanges, ref missing, ref missing);
 			document = null;
 
-			application.Quit(ref innerMissing, ref missing, ref missing);
+			application.Quit(ref saveChanges, ref missing, ref missing);
 			application = null;
 
 			wordProcessHandler.Dispose();
@@ -107,8 +107,7 @@ namespace Docu_Generator.Common
 		{
 			Logger.Log(LogLevel.Log, "<WordDocument> GetTable invoked.");
 
-			string mark = GeneralConfiguration.ScrMark;
-			object masterEndString = mark;
+			object findText = GeneralConfiguration.ScrMark;
 
 			for (var tableIndex = 1; tableIndex <= document.Tables.Count; tableIndex++)
 			{
@@ -118,7 +117,7 @@ namespace Docu_Generator.Common
 				myRange.Find.ClearFormatting();
 				try
 				{
-					if (myRange.Find.Execute(ref masterEndString, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing))
+					if (myRange.Find.Execute(ref findText, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing))
 					{
 						for (var rowIndex = 1; rowIndex <= table.Rows.Count; rowIndex++)
 						{
@@ -126,7 +125,7 @@ namespace Docu_Generator.Common
 							{
 								table.Rows[rowIndex].Cells[cellIndex].Range.Find.ClearFormatting();
 
-								if (table.Rows[rowIndex].Cells[cellIndex].Range.Find.Execute(ref masterEndString, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing))
+								if (table.Rows[rowIndex].Cells[cellIndex].Range.Find.Execute(ref findText, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing))
 								{
 									position.TableIndex = tableIndex;
 									position.RowIndex = rowIndex;
@@ -157,12 +156,12 @@ namespace Docu_Generator.Common
 		{
 			Logger.Log(LogLevel.Log, "<WordDocument> ContainsText invoked; text={0}", text);
 
-			object masterEndString = text;
+			object findText = text;
 
 			document.Content.Find.ClearFormatting();
 			try
 			{
-				return document.Content.Find.Execute(ref masterEndString, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
+				return document.Content.Find.Execute(ref findText, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
 			}
 			catch (COMException comex)
 			{
@@ -296,9 +295,8 @@ namespace Docu_Generator.Common
 
 			for (var i = 0; i < cells.Count - 1; i++)
 			{
-				var row = table.Rows;
-				object obj = table.Rows[position.RowIndex];
-				row.Add(ref obj);
+				object beforeRow = table.Rows[position.RowIndex];
+				table.Rows.Add(ref beforeRow);
 			}
 
 			return table.Columns.Count - (position.CellIndex - 1);
@@ -336,9 +334,9 @@ namespace Docu_Generator.Common
 		/// <param name="columns">The column names</param>
 		/// <param name="cells">The data.</param>
 		/// <param name="rowOffset">The row offset.</param>
-		/// <param name="cellOddset">The cell oddset.</param>
+		/// <param name="cellOffset">The cell offset.</param>
 		/// <param name="columnCount">The number of available columns</param>
-		private void FillTable(Table table, List<Column> columns, List<Cell[]> cells, int rowOffset = 2, int cellOddset = 1, int columnCount = 3)
+		private void FillTable(Table table, List<Column> columns, List<Cell[]> cells, int rowOffset = 2, int cellOffset = 1, int columnCount = 3)
 		{
 			Logger.Log(LogLevel.Log, "<WordDocument> FillTable invoked.");
 
@@ -362,7 +360,7 @@ namespace Docu_Generator.Common
 							break;
 					}
 
-					object cellRange = table.Cell(i + rowOffset, insertColumnCount + cellOddset).Range;
+					object cellRange = table.Cell(i + rowOffset, insertColumnCount + cellOffset).Range;
 					Paragraph cellParagraph = document.Paragraphs.Add(ref cellRange);
 					Table licenseformatTable = document.Tables.Add(cellParagraph.Range, 2, 1, ref missing, ref missing);
 					licenseformatTable.Borders[WdBorderType.wdBorderLeft].Visible = false;
@@ -397,7 +395,7 @@ namespace Docu_Generator.Common
 							break;
 					}
 
-					Range valueRange = table.Cell(i + rowOffset, absoluteJ + cellOddset).Range;
+					Range valueRange = table.Cell(i + rowOffset, absoluteJ + cellOffset).Range;
 					valueRange.ParagraphFormat.Alignment = columns[j].Alignment;
 
 					var cell = cellRow[j];
