@@ -21,6 +21,12 @@ namespace Docu_Generator.Common
     {
         #region Fields
 
+        /// <summary>
+        /// The rows of a table, also inside thead, tbody or tfoot, and the cells of a row: counted by GetTable and indexed alike.
+        /// </summary>
+        private const string RowsXPath = "tr|*/tr";
+        private const string CellsXPath = "th|td";
+
         private readonly HtmlAgilityPack.HtmlDocument document;
 
         private readonly string imagesPath;
@@ -81,20 +87,15 @@ namespace Docu_Generator.Common
 
             HtmlNodeCollection tables = this.document.DocumentNode.SelectNodes("//table");
 
-            if (tables == null)
-            {
-                return false;
-            }
-
             foreach (HtmlNode table in tables)
             {
                 rowCounter = 1;
 
-                foreach (HtmlNode row in table.SelectNodes("tr|*/tr"))
+                foreach (HtmlNode row in table.SelectNodes(RowsXPath))
                 {
                     cellCounter = 1;
 
-                    foreach (HtmlNode cell in row.SelectNodes("th|td"))
+                    foreach (HtmlNode cell in row.SelectNodes(CellsXPath))
                     {
                         if (cell.InnerText.Contains(GeneralConfiguration.ScrMark))
                         {
@@ -254,13 +255,13 @@ namespace Docu_Generator.Common
 
         private HtmlNode GetTableRow(HtmlNode table, int index)
         {
-            string xPath = "(tr|*/tr)[" + index + "]";
+            string xPath = "(" + RowsXPath + ")[" + index + "]";
             return table.SelectSingleNode(xPath);
         }
 
         private HtmlNode GetRowCell(HtmlNode row, int index)
         {
-            string xPath = "(th|td)[" + index + "]";
+            string xPath = "(" + CellsXPath + ")[" + index + "]";
             return row.SelectSingleNode(xPath);
         }
 
@@ -375,7 +376,7 @@ namespace Docu_Generator.Common
                 tableRow.ParentNode.InsertAfter(row, tableRow);
             }
 
-            return tableRow.SelectNodes("th|td").Count - (position.CellIndex - 1);
+            return tableRow.SelectNodes(CellsXPath).Count - (position.CellIndex - 1);
         }
     }
 }
